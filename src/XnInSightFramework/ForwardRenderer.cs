@@ -7,9 +7,9 @@ namespace XnInSightFramework
     public class ForwardRenderer
     {
         private static ForwardRenderer instance;
-        private RenderTarget2D colorTarget, depthTarget;
+        private RenderTarget2D colorTarget;
 
-        public Texture2D ColorMap, DepthMap;
+        public Texture2D ColorMap;
         public event EventHandler PostEffectPass;
 
         public static ForwardRenderer GetInstance() {
@@ -22,16 +22,12 @@ namespace XnInSightFramework
             Viewport window = game.FullWindowViewport;
             if (colorTarget == null || colorTarget.Width != window.Width || colorTarget.Height != window.Height) {
                 colorTarget = new RenderTarget2D(device, window.Width, window.Height, 1, SurfaceFormat.Color);
-                depthTarget = new RenderTarget2D(device, window.Width, window.Height, 1, SurfaceFormat.Single);
             }
             device.SetRenderTarget(0, colorTarget);
-            device.SetRenderTarget(1, depthTarget);
             device.Clear(Color.Black);
             game.DrawScene(gameTime);
-            device.SetRenderTarget(1, null);
             device.SetRenderTarget(0, null);
             ColorMap = colorTarget.GetTexture();
-            DepthMap = depthTarget.GetTexture();
             if (PostEffectPass != null)
                 PostEffectPass(this, EventArgs.Empty);
         }

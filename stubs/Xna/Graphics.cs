@@ -11,7 +11,7 @@ namespace Microsoft.Xna.Framework.Graphics
     public enum SpriteBlendMode { None, AlphaBlend }
     public enum SpriteSortMode { Deferred, Immediate }
     public enum SaveStateMode { None, SaveState }
-    public enum SurfaceFormat { Color, Single }
+    public enum SurfaceFormat { Color }
     public enum VertexElementFormat { Vector2, Vector3 }
     public enum VertexElementMethod { Default }
     public enum VertexElementUsage { Position, Normal, TextureCoordinate, Tangent, Binormal }
