@@ -35,19 +35,18 @@ namespace Microsoft.Xna.Framework.Graphics
     public class GraphicsDevice
     {
         Form form;
-        RenderTarget2D[] targets = new RenderTarget2D[4];
+        RenderTarget2D target;
         internal Bitmap Back = new Bitmap(1, 1);
         public Viewport Viewport;
         public VertexDeclaration VertexDeclaration;
 
         internal GraphicsDevice(Form form) { this.form = form; }
-        internal Bitmap Target => targets[0]?.texture.Bitmap ?? Back;
-        public void SetRenderTarget(int index, RenderTarget2D target) { targets[index] = target; }
+        internal Bitmap Target => target?.texture.Bitmap ?? Back;
+        public void SetRenderTarget(int index, RenderTarget2D target) { this.target = target; }
 
         public void Clear(Color color) {
-            foreach (Bitmap bitmap in targets[0] == null ? new[] { Back } : Array.ConvertAll(Array.FindAll(targets, t => t != null), t => t.texture.Bitmap))
-                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))
-                    g.Clear(color.ToDrawing());
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(Target))
+                g.Clear(color.ToDrawing());
         }
 
         // The back buffer follows the window's client area, as in XNA.
